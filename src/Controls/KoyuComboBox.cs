@@ -58,7 +58,7 @@ namespace DorteNo.Controls
             {
                 using (Font f = Simgeler.Font(8f))
                 {
-                    TextRenderer.DrawText(g, Simgeler.ChevronAsagi.ToString(), f, alan, renk,
+                    TextRenderer.DrawText(g, Simgeler.AsagiOk.ToString(), f, alan, renk,
                         TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPadding);
                 }
                 return;

@@ -31,6 +31,7 @@ namespace DorteNo.Controls
         public const char Harita = '\uE707';
         public const char Konum = '\uE81D';
         public const char AsagiOk = '\uE70D';
+        public const char ChevronSag = '\uE76C';
         public const char Ekran = '\uE7F4';
         public const char Uyari = '\uE783';
 
