@@ -81,13 +81,18 @@ namespace DorteNo.Tests
         }
 
         /// <summary>
-        /// Delivers a key press as the system does: WM_KEYDOWN to the control's window procedure,
-        /// so the form's KeyPreview sees it first.
+        /// Delivers a window message as the system does, through the control's window procedure:
+        /// a key press (WM_KEYDOWN) reaches the form's KeyPreview first.
         /// </summary>
+        public static void Gonder(Control kontrol, int mesaj, int wParam, int lParam)
+        {
+            Message m = Message.Create(kontrol.Handle, mesaj, (IntPtr)wParam, (IntPtr)lParam);
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(kontrol, new object[] { m });
+        }
+
         public static void Tus(Control kontrol, Keys tus)
         {
-            Message m = Message.Create(kontrol.Handle, 0x0100, (IntPtr)tus, IntPtr.Zero);
-            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(kontrol, new object[] { m });
+            Gonder(kontrol, 0x0100, (int)tus, 0);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace DorteNo.Tests
         }
 
         [Fact]
-        public void AdresGonderimVeCevapHatalari()
+        public async Task AdresGonderimVeCevapHatalari()
         {
             Assert.StartsWith("InvalidOperationException: Sunucu adresi çözülemedi (disip, istenen='disip2'): ", AdresleHata(null));
 
@@ -127,7 +127,7 @@ namespace DorteNo.Tests
             {
                 Assert.StartsWith("InvalidOperationException: Sunucu cevabı çözülemedi (api/canlidestek/talepolustur): [1,2] << InvalidCastException: ",
                     AdresleHata("http://127.0.0.1:5082/"));
-                cevap.Wait();
+                await cevap;
             }
             finally { dizi.Close(); }
         }

@@ -114,5 +114,30 @@ namespace DorteNo.Tests
                 Environment.SetEnvironmentVariable("WEBVIEW2_BROWSER_EXECUTABLE_FOLDER", null);
             }
         }
+
+        [Fact]
+        public void E4_DigerHatalarBildirilir()
+        {
+            // The player page cannot be written: a file stands where its folder goes.
+            string klasor = Path.Combine(Path.GetTempPath(), "DorteNo_Egitim");
+            if (Directory.Exists(klasor)) Directory.Delete(klasor, true);
+            File.WriteAllText(klasor, "");
+            try
+            {
+                Arayuz.Ac(() => new EgitimDialog(), async d =>
+                {
+                    d.BeginInvoke((Action)Satir(d, "Stoklar").PerformClick);
+                    ConfirmDialog hata = null;
+                    await Arayuz.Bekle(() => (hata = Application.OpenForms.OfType<ConfirmDialog>().FirstOrDefault()) != null);
+                    Assert.StartsWith("Video oynatıcı başlatılamadı:", hata.Controls.OfType<Label>().Single().Text);
+                    hata.Controls.OfType<ModernButon>().Single(b => b.Text == "Tamam").PerformClick();
+                    await Arayuz.Bekle(() => hata.IsDisposed);
+                });
+            }
+            finally
+            {
+                File.Delete(klasor);
+            }
+        }
     }
 }
