@@ -65,6 +65,11 @@ namespace DorteNo.Tests
             });
         }
 
+        public static void Ac<T>(Func<T> olustur, Action<T> senaryo) where T : Form
+        {
+            Ac(olustur, form => { senaryo(form); return Task.CompletedTask; });
+        }
+
         public static async Task Bekle(Func<bool> kosul, int ms = 10000)
         {
             var sure = Stopwatch.StartNew();

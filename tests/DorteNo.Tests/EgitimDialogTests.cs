@@ -21,7 +21,7 @@ namespace DorteNo.Tests
         [Fact]
         public void E1_SurumunVideolariListelenir()
         {
-            Arayuz.Ac(() => new EgitimDialog(), async d =>
+            Arayuz.Ac(() => new EgitimDialog(), d =>
             {
                 var liste = Arayuz.Bul<DarkScrollPanel>(d, "_videoPanel").Icerik;
                 var diger = Arayuz.Bul<Button>(d, "_digerButton");
@@ -33,7 +33,6 @@ namespace DorteNo.Tests
                 Assert.NotNull(Satir(d, "İstatistikler"));
                 Assert.Equal(Color.FromArgb(99, 102, 241), diger.BackColor);
                 Assert.Equal(Color.FromArgb(30, 41, 59), Arayuz.Bul<Button>(d, "_zirai9Button").BackColor);
-                await Arayuz.Bekle(() => true);
             });
         }
 

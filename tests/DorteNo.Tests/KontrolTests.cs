@@ -25,7 +25,7 @@ namespace DorteNo.Tests
         [Fact]
         public void DarkScrollBar_DegerSinirdaKalirTiklamaSayfaKaydirir()
         {
-            Arayuz.Ac(() => new Form(), async f =>
+            Arayuz.Ac(() => new Form(), f =>
             {
                 var cubuk = new DarkScrollBar { Height = 200, Maximum = 100, LargeChange = 10 };
                 int kaydirma = 0;
@@ -51,7 +51,6 @@ namespace DorteNo.Tests
                 Arayuz.Gonder(cubuk, 0x0202, 0, (190 << 16) | 7);
                 Assert.Equal(10, cubuk.Value);
                 Assert.Equal(1, kaydirma);
-                await Arayuz.Bekle(() => true);
             });
         }
 
@@ -102,7 +101,7 @@ namespace DorteNo.Tests
         [Fact]
         public void YuvarlakPanel_OdakVeHataCercevesi()
         {
-            Arayuz.Ac(() => new Form(), async f =>
+            Arayuz.Ac(() => new Form(), f =>
             {
                 var panel = new YuvarlakPanel { Size = new Size(220, 40), BackColor = Color.FromArgb(30, 41, 59) };
                 var metin = new TextBox { Location = new Point(10, 10) };
@@ -128,7 +127,6 @@ namespace DorteNo.Tests
                 panel.Hatali = true;
                 kenar = Ciz(panel).GetPixel(1, 20);
                 Assert.True(kenar.R > 150 && kenar.G < 120, kenar.ToString());
-                await Arayuz.Bekle(() => true);
             });
         }
 
@@ -174,7 +172,7 @@ namespace DorteNo.Tests
         [Fact]
         public void ModernButon_ModernKart_SimgeRozeti_Cizim()
         {
-            Arayuz.Ac(() => new Form { BackColor = Color.FromArgb(15, 23, 42) }, async f =>
+            Arayuz.Ac(() => new Form { BackColor = Color.FromArgb(15, 23, 42) }, f =>
             {
                 var buton = new ModernButon { Size = new Size(120, 40), BackColor = Color.FromArgb(20, 27, 46), HoverRenk = Color.FromArgb(79, 70, 229) };
                 var kart = new ModernKart { Size = new Size(270, 180), Text = "Kart", Location = new Point(0, 50) };
@@ -196,7 +194,6 @@ namespace DorteNo.Tests
                     Assert.True(sagUst.R > 200 && sagUst.B < 55, sagUst.ToString());
                     Assert.True(solAlt.B > 200 && solAlt.R < 55, solAlt.ToString());
                 }
-                await Arayuz.Bekle(() => true);
             });
         }
 
