@@ -50,6 +50,7 @@ namespace DorteNo.Tests
             Arayuz.Ac(() => new ComPortTestDialog(), async d =>
             {
                 var portlar = Arayuz.Bul<ComboBox>(d, "_portComboBox");
+                Assert.Contains(Port, portlar.Items.Cast<string>());
                 Assert.Equal(SerialPort.GetPortNames().OrderBy(p => p).ToArray(), portlar.Items.Cast<string>().ToArray());
                 portlar.SelectedItem = Port;
                 Arayuz.Bul<Button>(d, "_refreshButton").PerformClick();
