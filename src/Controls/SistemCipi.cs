@@ -7,11 +7,13 @@ namespace DorteNo.Controls
     /// <summary>Sohbet sırasındaki sistem satırı.</summary>
     public class SistemCipi : Control
     {
+        private static readonly Font CipFontu = new Font("Segoe UI", 8.25f);
+
         public SistemCipi(string metin)
         {
             SetStyle(ControlStyles.UserPaint | ControlStyles.ResizeRedraw | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             Text = metin ?? "";
-            Font = new Font("Segoe UI", 8.25f);
+            Font = CipFontu;
             ForeColor = Color.FromArgb(148, 163, 184);
         }
 

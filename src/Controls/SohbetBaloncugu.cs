@@ -19,6 +19,7 @@ namespace DorteNo.Controls
         private const float Yaricap = 16f;
         private const float SivriKose = 5f;
         private static readonly Font SaatFontu = new Font("Segoe UI", 7.5f);
+        private static readonly Font MetinFontu = new Font("Segoe UI", 9.75f);
 
         private Size _metinOlcusu, _saatOlcusu;
 
@@ -31,7 +32,7 @@ namespace DorteNo.Controls
             Text = metin ?? "";
             Saat = saat ?? "";
             Benim = benim;
-            Font = new Font("Segoe UI", 9.75f);
+            Font = MetinFontu;
             ForeColor = benim ? Color.White : Color.FromArgb(226, 232, 240);
         }
 
