@@ -33,7 +33,7 @@ namespace DorteNo.Dialogs
         /// is false.
         /// </summary>
         private Rectangle _oncekiKonum;
-        private Padding _oncekiOynaticiBosloguu;
+        private Padding _oncekiOynaticiBoslugu;
 
         /// <summary>
         /// Also used to reset the previously selected row, so new rows and deselected rows always
@@ -338,7 +338,7 @@ namespace DorteNo.Dialogs
             {
                 // Captured before the padding and Bounds are overwritten below.
                 _oncekiKonum = Bounds;
-                _oncekiOynaticiBosloguu = _playerContainer.Padding;
+                _oncekiOynaticiBoslugu = _playerContainer.Padding;
                 _headerPanel.Visible = false;
                 _sidebarPanel.Visible = false;
                 _playerHeaderPanel.Visible = false;
@@ -351,7 +351,7 @@ namespace DorteNo.Dialogs
                 _headerPanel.Visible = true;
                 _sidebarPanel.Visible = true;
                 _playerHeaderPanel.Visible = true;
-                _playerContainer.Padding = _oncekiOynaticiBosloguu;
+                _playerContainer.Padding = _oncekiOynaticiBoslugu;
                 Bounds = _oncekiKonum;
             }
 
