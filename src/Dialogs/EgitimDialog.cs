@@ -269,10 +269,10 @@ namespace DorteNo.Dialogs
         /// </summary>
         private void SimgeleriEkle()
         {
-            Simgeler.BaslikSimgesiEkle(_headerTitleLabel, '\uE7BE', Color.FromArgb(129, 140, 248), 16f);
+            Simgeler.BaslikSimgesiEkle(_headerTitleLabel, Simgeler.Kep, Color.FromArgb(129, 140, 248), 16f);
 
-            KategoriSimgesi(_zirai9Button, '\uE8F1');
-            KategoriSimgesi(_digerButton, '\uED25');
+            KategoriSimgesi(_zirai9Button, Simgeler.Kitaplik);
+            KategoriSimgesi(_digerButton, Simgeler.Klasor);
 
             if (!Simgeler.Kullanilabilir)
             {
