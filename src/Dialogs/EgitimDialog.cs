@@ -436,12 +436,9 @@ namespace DorteNo.Dialogs
 
         private void HighlightActiveCategoryButton(Button activeButton)
         {
-            // Same values as RowActiveColor and RowColor.
-            Color activeColor = Color.FromArgb(99, 102, 241);
-            Color inactiveColor = Color.FromArgb(30, 41, 59);
             // Compared by reference, so any other button leaves both category buttons inactive.
-            _zirai9Button.BackColor = ReferenceEquals(activeButton, _zirai9Button) ? activeColor : inactiveColor;
-            _digerButton.BackColor = ReferenceEquals(activeButton, _digerButton) ? activeColor : inactiveColor;
+            _zirai9Button.BackColor = ReferenceEquals(activeButton, _zirai9Button) ? RowActiveColor : RowColor;
+            _digerButton.BackColor = ReferenceEquals(activeButton, _digerButton) ? RowActiveColor : RowColor;
         }
 
         private void VideoRow_Click(object sender, EventArgs e)
