@@ -37,7 +37,7 @@ namespace DorteNo.Dialogs
         private Button _closeButton;
         private Panel _titleBarPanel;
         private Label _titleBarLabel;
-        private Button _close2Button;
+        private Button _titleBarCloseButton;
 
         public ComPortTestDialog()
         {
@@ -431,7 +431,7 @@ namespace DorteNo.Dialogs
             this._closeButton = new System.Windows.Forms.Button();
             this._titleBarPanel = new System.Windows.Forms.Panel();
             this._titleBarLabel = new System.Windows.Forms.Label();
-            this._close2Button = new System.Windows.Forms.Button();
+            this._titleBarCloseButton = new System.Windows.Forms.Button();
             this._titleBarPanel.SuspendLayout();
             this.SuspendLayout();
             // PortLabel
@@ -564,7 +564,7 @@ namespace DorteNo.Dialogs
             // TitleBarPanel
             this._titleBarPanel.BackColor = System.Drawing.Color.FromArgb(15, 23, 42);
             this._titleBarPanel.Controls.Add(this._titleBarLabel);
-            this._titleBarPanel.Controls.Add(this._close2Button);
+            this._titleBarPanel.Controls.Add(this._titleBarCloseButton);
             this._titleBarPanel.Dock = System.Windows.Forms.DockStyle.Top;
             this._titleBarPanel.Location = new System.Drawing.Point(0, 0);
             this._titleBarPanel.Name = "_titleBarPanel";
@@ -579,22 +579,22 @@ namespace DorteNo.Dialogs
             this._titleBarLabel.Size = new System.Drawing.Size(75, 15);
             this._titleBarLabel.TabIndex = 0;
             this._titleBarLabel.Text = "Port kontrol";
-            // Close2Button
-            this._close2Button.BackColor = System.Drawing.Color.Transparent;
-            this._close2Button.Cursor = System.Windows.Forms.Cursors.Hand;
-            this._close2Button.Dock = System.Windows.Forms.DockStyle.Right;
-            this._close2Button.FlatAppearance.BorderSize = 0;
-            this._close2Button.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(239, 68, 68);
-            this._close2Button.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this._close2Button.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Bold);
-            this._close2Button.ForeColor = System.Drawing.Color.FromArgb(148, 163, 184);
-            this._close2Button.Location = new System.Drawing.Point(460, 0);
-            this._close2Button.Name = "_close2Button";
-            this._close2Button.Size = new System.Drawing.Size(44, 36);
-            this._close2Button.TabIndex = 1;
-            this._close2Button.Text = "✕";
-            this._close2Button.UseVisualStyleBackColor = false;
-            this._close2Button.Click += new System.EventHandler(this.CloseButton_Click);
+            // TitleBarCloseButton
+            this._titleBarCloseButton.BackColor = System.Drawing.Color.Transparent;
+            this._titleBarCloseButton.Cursor = System.Windows.Forms.Cursors.Hand;
+            this._titleBarCloseButton.Dock = System.Windows.Forms.DockStyle.Right;
+            this._titleBarCloseButton.FlatAppearance.BorderSize = 0;
+            this._titleBarCloseButton.FlatAppearance.MouseOverBackColor = System.Drawing.Color.FromArgb(239, 68, 68);
+            this._titleBarCloseButton.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this._titleBarCloseButton.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Bold);
+            this._titleBarCloseButton.ForeColor = System.Drawing.Color.FromArgb(148, 163, 184);
+            this._titleBarCloseButton.Location = new System.Drawing.Point(460, 0);
+            this._titleBarCloseButton.Name = "_titleBarCloseButton";
+            this._titleBarCloseButton.Size = new System.Drawing.Size(44, 36);
+            this._titleBarCloseButton.TabIndex = 1;
+            this._titleBarCloseButton.Text = "✕";
+            this._titleBarCloseButton.UseVisualStyleBackColor = false;
+            this._titleBarCloseButton.Click += new System.EventHandler(this.CloseButton_Click);
             // ComPortTestDialog
             this.BackColor = System.Drawing.Color.FromArgb(27, 36, 54);
             this.ClientSize = new System.Drawing.Size(504, 583);
